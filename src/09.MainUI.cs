@@ -1,6 +1,4 @@
 using System;
-using BezierPath = LTBezierPath;
-using Constant = Enum.Constant;
 using UnityEngine;
 using UnityEngine.Networking;
 using Random = UnityEngine.Random;

@@ -1,4 +1,3 @@
-using OGUIElements;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -75,9 +75,9 @@ public static class Constant
     #region 服务器URL地址
 
     /// <summary>
-    /// 定位服务器地址，包含http
+    /// 定位服务器地址，包含http；设置 GAME_SERVER_URL 可替换
     /// </summary>
-     public const string URL= "http://203.0.113.10:19930/";
+     public static string URL => Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:19930/";
     #endregion
 
 

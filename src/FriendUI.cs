@@ -68,8 +68,12 @@ public class FriendUI : MonoBehaviour
 
     public void InitData()
     {
-        // Requires FriendDic[0] to be filled. New items are appended to content, and existing
-        // children are left in place.
+        // Requires FriendDic[0] to be filled. The items of an earlier opening are removed first, so
+        // each friend is listed once.
+        for (int i = content.childCount - 1; i >= 0; i--)
+        {
+            Destroy(content.GetChild(i).gameObject);
+        }
         foreach (var v in FriendManager.GetInstance().FriendDic[0])
         {
             Instantiate(friendItem, content).InitfFriendItem(v);

@@ -313,6 +313,15 @@ public class GameCtrl : MonoBehaviour
         someUIList.Add(taskUI);
         receiveUI = GameMain.GetInstance().mainCanvas.transform.Find("ReceiveUI").gameObject;
         someUIList.Add(receiveUI);
+        taskSpecialUI = GameMain.GetInstance().mainCanvas.transform.Find("TaskSpecialUI").gameObject;
+        inviteUI = GameMain.GetInstance().mainCanvas.transform.Find("InviteUI").gameObject;
+        inviteRecordUI = GameMain.GetInstance().mainCanvas.transform.Find("InviteRecordUI").gameObject;
+        inviteHelpUI = GameMain.GetInstance().mainCanvas.transform.Find("InviteHelpUI").gameObject;
+        shareUI = GameMain.GetInstance().mainCanvas.transform.Find("ShareUI").gameObject;
+        buyPropUI = GameMain.GetInstance().mainCanvas.transform.Find("BuyPropUI").gameObject;
+        errorInfoUI = GameMain.GetInstance().mainCanvas.transform.Find("ErrorInfoUI").gameObject;
+        successUI = GameMain.GetInstance().mainCanvas.transform.Find("SuccessUI").gameObject;
+        failUI = GameMain.GetInstance().mainCanvas.transform.Find("FailUI").gameObject;
     }
     /// <summary>
     /// The interstitial listener is added only when show_instl is present and true. Each call that

@@ -177,6 +177,7 @@ public class GameMain : MonoBehaviour
         //设置帧率
         Application.targetFrameRate = 60;
         ShowOrHideChickenText(true);
+        ShowEggSwayAnima();
         HelpUI.GetInstance();
         var data = new JSONObject();
         data.AddField("aaid", "");
@@ -634,9 +635,8 @@ public class GameMain : MonoBehaviour
     public bool notiveIsPlay = false;
     void TimeDown()
     {
-        // GetIndex returns 0 when no egg is ready, which pauses the countdown; that is also the
-        // value for an egg at position 0.
-        if ( GetIndex() == 0)
+        // GetIndex returns -1 when no egg is ready, which pauses the countdown.
+        if ( GetIndex() == -1)
         {
             return;
         }
@@ -664,11 +664,11 @@ public class GameMain : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks a random egg of type 0 or 1 and returns its slot position, or 0 if there is none.
+    /// Picks a random egg of type 0 or 1 and returns its slot position, or -1 if there is none.
     /// </summary>
     int GetIndex()
     {
-        int index = 0;
+        int index = -1;
         List<GameData.EggItem> eggs = new List<GameData.EggItem>();
         for (int i = 0; i < gameData.gameConfig.eggs.Count; i++)
         {

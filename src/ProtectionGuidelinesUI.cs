@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Constant = Enum.Constant;
-using EventDef = Enum.EventDef;
 using UnityEngine.UI;
 
 public class ProtectionGuidelinesUI : MonoBehaviour

@@ -316,10 +316,10 @@ public class SentManager : MonoBehaviour {
   }
 
   //本应用网络请求
-  public void PostRequest(string url, JSONObject data, Action<JSONObject> cbSuccess = null, Action<string> cbFail = null) {
+  public void PostRequest(string url, JSONObject data, Action<JSONObject> success = null, Action<string> fail = null) {
     Debug.Log("PostRequest, url: " + url + ", data: " + (data != null ? data.ToString() : "null") + "   ts ");
-    string fullUrl = "http://203.0.113.10:19930/" + url;
-    StartCoroutine(SendPost(fullUrl, data, cbSuccess, cbFail));
+    string fullUrl = Constant.URL + url;
+    StartCoroutine(SendPost(fullUrl, data, success, fail));
   }
 
   private IEnumerator SendPost(string url, JSONObject data, Action<JSONObject> cbSuccess, Action<string> cbFail) {

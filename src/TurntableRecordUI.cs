@@ -1,6 +1,4 @@
 using System;
-using Constant = Enum.Constant;
-using EventDef = Enum.EventDef;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System;
-using EventDef = Enum.EventDef;
 using UnityEngine;
 using UnityEngine.UI;
 

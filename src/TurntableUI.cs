@@ -1,6 +1,5 @@
 using System;
 using Enum;
-using EventDef = Enum.EventDef;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -40,6 +39,7 @@ public class TurntableUI : MonoBehaviour
     private void OnEnable()
     {
         this.chooseImg.SetActive(false);
+        EventBus.GetInstance().AddListener(EventDef.LOAD_TURNTABLE_DATA_SUCCESS, OnLoadTurntableDataSuccess);
         // If no data is cached yet, a refresh is requested and the screen waits for it instead of
         // rendering.
         JSONObject data = TurntableDataManager.GetInstance().GetTurntableData();
@@ -54,6 +54,7 @@ public class TurntableUI : MonoBehaviour
 
     private void OnDisable()
     {
+        EventBus.GetInstance().RemoveListener(EventDef.LOAD_TURNTABLE_DATA_SUCCESS, OnLoadTurntableDataSuccess);
     }
 
     private void Start()
@@ -69,6 +70,8 @@ public class TurntableUI : MonoBehaviour
      */
     private void OnLoadTurntableDataSuccess(object param)
     {
+        this._turntableData = (JSONObject)param;
+        this.surplusCountText.text = this._turntableData["surplus_count"].ToInt().ToString();
     }
 
     /**
