@@ -12,6 +12,7 @@ public class EggLoopTests
         var game = new TestGame(growSeconds);
         game.FinishGuide();
         for (int i = 0; i < matureUses; i++) SentManager.GetInstance().PostRequest("game/egg/mature", null);
+        game.Run(0.2f);
         for (int pos = 0; pos < 6; pos++) Post("game/egg/gainsell", pos);
         game.Run(0.2f);
         game.Main.SentEggInfo();

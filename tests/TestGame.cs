@@ -25,8 +25,12 @@ public sealed class TestGame : IDisposable
     readonly StringWriter log = new StringWriter();
     HttpListener answering;
 
-    public TestGame(int growSeconds = 600, bool load = true)
+    readonly bool approve;
+
+    /// <summary>approve false clears GameMain.isApprove right after Awake, as a test may.</summary>
+    public TestGame(int growSeconds = 600, bool load = true, bool approve = true)
     {
+        this.approve = approve;
         int port = FreePort();
         Server = new Server(port, growSeconds);
         Server.Start();
@@ -50,6 +54,7 @@ public sealed class TestGame : IDisposable
         EngineHost.AwaitRequests = true;
         SceneBuilder.Build();
         EngineHost.LoadScene();
+        Main.isApprove = approve;
         Run(1);
     }
 

@@ -15,9 +15,15 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        string _name;
         internal bool destroyed;
 
+        /// <summary>A component's name is its GameObject's.</summary>
+        public string name
+        {
+            get { return this is Component c && c.gameObject is object ? c.gameObject.name : _name; }
+            set { if (this is Component c && c.gameObject is object) c.gameObject.name = value; else _name = value; }
+        }
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = a is null || a.destroyed, bNull = b is null || b.destroyed;
@@ -137,7 +143,6 @@ namespace UnityEngine
         internal void Attach(Component c)
         {
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
         }
 
