@@ -29,11 +29,11 @@ public class ComponentTests
             Assert.Equal(0, audio.bgmAS.volume);
             game.Run(1.1f);
             Assert.Equal(1, audio.bgmAS.volume);
-            Assert.Empty(Object.FindObjectsOfType<AudioSource>().Where(s => s.name == "effectsAS(Clone)"));
+            Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), s => s.name == "effectsAS(Clone)");
 
             audio.bomb = null;
             audio.PlayBombAudio();
-            Assert.Empty(Object.FindObjectsOfType<AudioSource>().Where(s => s.name == "effectsAS(Clone)"));
+            Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), s => s.name == "effectsAS(Clone)");
         }
     }
 

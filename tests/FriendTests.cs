@@ -88,11 +88,16 @@ public class FriendTests
         {
             game.Click("FriendUI/addProFriendBtn");
             Assert.Contains("视频广告已看完", game.Log);
+            game.Main.isApprove = true;
+            int mark = game.Log.Length;
+            game.Click("FriendUI/addProFriendBtn");
+            Assert.DoesNotContain("视频广告已看完", game.Log.Substring(mark));
+            Assert.Contains("PostRequest, url: game/egg/addprofriend", game.Log.Substring(mark));
             game.Click("FriendUI/addPerFriendBtn");
             Assert.Contains("PostRequest, url: game/egg/addperfriend", game.Log);
             game.Click("lowBar/homePageBtn");
             game.Click("lowBar/stealEggBtn");
-            Assert.Equal("好友1", Items(game).Last().nameText.text);
+            Assert.Equal(new[] { "好友1", "好友2" }, Items(game).Skip(3).Select(i => i.nameText.text));
         }
     }
 }

@@ -18,6 +18,7 @@ public class StartTests
             Assert.Equal(game.Main.GetGameData().playerInfo.token, PlayerPrefs.GetString("token"));
             foreach (var hidden in new[] { "lowBar", "MainUI/highRewardBtn", "MainUI/turnTableBtn", "MainUI/withdrawBtn", "MainUI/randomRewardBtn", "MainUI/signInBtn", "MainUI/onLineRewardBtn" })
                 Assert.False(game.Active(hidden), hidden);
+            Assert.False(GameObject.Find("HorseRaceLamp/haloImg"));
             Assert.True(game.Active("GuideMask"));
             Assert.Same(game.Main.accelerateVideoGuideBtn, game.Find("GuideMask").GetComponent<Guide>().target1.gameObject);
         }

@@ -163,7 +163,8 @@ namespace GameServer
                     int sold = Prices[p.Eggs[pos]] * (Bool(body, "is_ad") ? 3 : 1);
                     p.Eggs[pos] = 4;
                     p.TotalPacket += sold;
-                    if (Array.TrueForAll(p.Eggs, e => e == 4))
+                    // Rubbish alone does not hold up the next laying; it goes with it.
+                    if (Array.TrueForAll(p.Eggs, e => e == 4 || e == 3))
                     {
                         StartLaying(p);
                     }
