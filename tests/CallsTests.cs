@@ -194,10 +194,10 @@ public class CallsTests
 
             Constant.StartSwayAnimation(obj);
             game.Run(0.15f);
-            Assert.NotEqual(0, obj.transform.localEulerAngles.z);
+            Assert.NotEqual(0, obj.transform.localRotation.eulerAngles.z);
             Constant.StopSwayAnimation(obj);
             game.Run(0.5f);
-            Assert.Equal(0, obj.transform.localEulerAngles.z);
+            Assert.Equal(0, obj.transform.localRotation.eulerAngles.z);
         }
     }
 

@@ -294,7 +294,7 @@ public class EggLoopTests
             for (int i = 0; i < 60 && !swayed; i++)
             {
                 game.Run(0.1f);
-                swayed = game.Main.eggArray.Any(e => e.effect1.transform.localEulerAngles.z != 0);
+                swayed = game.Main.eggArray.Any(e => e.effect1.transform.localRotation.eulerAngles.z != 0);
             }
             Assert.True(swayed);
         }

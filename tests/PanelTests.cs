@@ -21,7 +21,7 @@ public class PanelTests
             game.Click("TurntableUI/startTurnBackBtn");
             game.Run(4);
             Assert.False(game.Active("TurntableUI/chooseImg"));
-            Assert.NotEqual(0, game.Find("TurntableUI/turntableitem").transform.localEulerAngles.z);
+            Assert.NotEqual(0, game.Find("TurntableUI/turntableitem").transform.localRotation.eulerAngles.z);
             game.Run(1.5f);
             Assert.True(game.Active("TurntableUI/chooseImg"));
             game.Click("TurntableUI/btnBack");

@@ -117,9 +117,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) { properties[name] = value; }
         public void SetFloat(string name, float value) { properties[name] = value; }
         public void SetInt(string name, int value) { properties[name] = value; }
-        public Vector4 GetVector(string name) { return (Vector4)properties[name]; }
-        public float GetFloat(string name) { return (float)properties[name]; }
-        public int GetInt(string name) { return (int)properties[name]; }
     }
 
     public enum TextureFormat { ARGB32, RGBA32 }
@@ -157,11 +154,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { texture = texture, name = texture.name };
         }
     }
 

@@ -138,14 +138,11 @@ namespace UnityEngine
         static void Resume(Coroutine c)
         {
             if (!coroutines.Contains(c)) return;
-            object wait = c.routine.Current;
-            if (wait is WaitForSeconds ws && Time.time < ws.seconds) return;
-            if (wait is AsyncOperation op)
+            if (c.routine.Current is AsyncOperation op)
             {
                 if (AwaitRequests) op.Wait();
                 if (!op.isDone) return;
             }
-            if (wait is Coroutine inner && !inner.finished) return;
             Advance(c);
         }
 
@@ -153,9 +150,7 @@ namespace UnityEngine
         {
             bool more = false;
             Guard(() => more = c.routine.MoveNext());
-            if (!more) { c.finished = true; coroutines.Remove(c); return; }
-            // WaitForSeconds is turned into the time it ends.
-            if (c.routine.Current is WaitForSeconds ws) ws.seconds += Time.time;
+            if (!more) coroutines.Remove(c);
         }
 
         internal static void DestroyLater(Object obj, float t)

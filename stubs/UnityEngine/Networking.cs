@@ -16,10 +16,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UploadHandler
     {
@@ -52,12 +49,11 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly HttpRequestMessage message;
         readonly System.Collections.Generic.Dictionary<string, string> headers = new System.Collections.Generic.Dictionary<string, string>();
-        public string url { get; }
         public UploadHandler uploadHandler;
         public DownloadHandler downloadHandler;
         public long responseCode { get; private set; }
@@ -66,7 +62,6 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest(string url, string method)
         {
-            this.url = url;
             message = new HttpRequestMessage(new HttpMethod(method), url);
         }
 
@@ -77,7 +72,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            return new UnityWebRequestAsyncOperation { webRequest = this, task = Task.Run(Send) };
+            return new UnityWebRequestAsyncOperation { task = Task.Run(Send) };
         }
 
         async Task Send()
@@ -101,7 +96,5 @@ namespace UnityEngine.Networking
             }
             isDone = true;
         }
-
-        public void Dispose() { message.Dispose(); }
     }
 }

@@ -240,9 +240,6 @@ namespace UnityEngine
             set { localRotation = _parent == null ? value : new Quaternion(value.euler - _parent.rotation.euler); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
-
         /// <summary>The local y axis, turned about z (UI objects turn only about z).</summary>
         public Vector3 up
         {
@@ -317,14 +314,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal bool finished;
     }
 
     public class YieldInstruction { }
-
-    public class WaitForSeconds : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
 }

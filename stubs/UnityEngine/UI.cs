@@ -91,7 +91,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : UIBehaviour
     {
-        public Color color = Color.white;
         public Material material = new Material();
         public bool raycastTarget = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
