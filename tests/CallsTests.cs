@@ -58,7 +58,7 @@ public class CallsTests
     }
 
     [Fact]
-    public void UpdateTaskConditionPostsAndARewardTypeFailureToasts()
+    public void UpdateTaskConditionPostsAndARewardTypeReachesItsCallbackOrToasts()
     {
         using (var game = new TestGame())
         {
@@ -66,14 +66,16 @@ public class CallsTests
             game.Run(0.1f);
             Assert.Contains("PostRequest, url: condition/update, data: {\"type\":\"ad\",\"pos\":\"pos1\"}", game.Log);
             JSONObject reward = null;
-            RequestUtils.GetRewardType("pos1", d => reward = d);
+            RequestUtils.GetRewardType("p1", d => reward = d);
+            game.Run(0.1f);
+            Assert.Equal("p1", reward["pos"].str);
+            Assert.Equal(Constant.RewardKey.Coin, reward["type"].str);
+            reward = null;
+            game.Answer(200, "{\"code\":3,\"msg\":\"no config\"}");
+            RequestUtils.GetRewardType("p1", d => reward = d);
             game.Run(0.1f);
             Assert.Null(reward);
-            Assert.Equal("请求奖励配置失败: HTTP/1.1 404 Not Found", UnityEngine.Object.FindObjectsOfType<ToastUI>().Single().msgText.text);
-            game.Answer(200, "{\"code\":0,\"data\":{\"type\":\"coin\"}}");
-            RequestUtils.GetRewardType("pos1", d => reward = d);
-            game.Run(0.1f);
-            Assert.Equal("coin", reward["type"].str);
+            Assert.Equal("请求奖励配置失败: no config", UnityEngine.Object.FindObjectsOfType<ToastUI>().Single().msgText.text);
         }
     }
 

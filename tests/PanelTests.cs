@@ -105,6 +105,8 @@ public class PanelTests
             Assert.Equal("x 8", game.Text("ReceiveUI/rewardText"));
             game.Click("ReceiveUI/sureBtn");
             Assert.False(game.Active("ReceiveUI"));
+            game.Run(1.2f);
+            Assert.Equal("108", game.Text("MainUI/redpacketText"));
             game.Main.SentEggInfo();
             game.Run(0.2f);
             Assert.Equal(108, game.Config.total_packet);

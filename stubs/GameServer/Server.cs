@@ -222,6 +222,9 @@ namespace GameServer
                 case "game/egg/randomreward":
                     p.TotalPacket += 8;
                     return new { code = 0, data = new { reward = 8, total_packet = p.TotalPacket } };
+                case "reward/ad":
+                    // type is one of the client's Constant.RewardKey values.
+                    return new { code = 0, data = new { pos = Str(body, "pos"), type = "coin" } };
                 case "pay/info":
                     return new { code = 0, data = new { total_packet = p.TotalPacket, list = new object[0] } };
             }
