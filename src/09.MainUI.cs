@@ -143,6 +143,11 @@ public class MainUI : MonoBehaviour
         HorseRaceLamp.GetInstance().HideHaloImg();
     }
 
+    private void OnDestroy()
+    {
+        EventBus.GetInstance().RemoveListener("--refresh-lay-egg-state--", this.RefreshLayEggState);
+    }
+
     public void RefreshRedpacketText(object obj)
     {
         this.redpacketText.text = this.gameData.gameConfig.total_packet.ToString();
@@ -325,14 +330,14 @@ public class MainUI : MonoBehaviour
                 gameData.gameConfig.egg_now_grow_time -= accelerateTime;
                 GameCtrl.GetInstance().accelerateUI.RefreshGrowTime();
                 // 如果当前鸡成长值为0，则不做能量飞行，直接强制凝壳 
-                if (gameData.gameConfig.egg_now_grow_time != 0)
+                if (gameData.gameConfig.egg_now_grow_time > 0)
                 {
                     MoveEnergySlider();
                 }
 
                 GameMain.GetInstance().GetGameData().gameConfig.egg_accelerate_used_times += 1;
-                AccelerateManager.GetInstance().InitCurEggConfigInfo(false);
                 AccelerateManager.GetInstance().SentMsg(accelerateTime);
+                AccelerateManager.GetInstance().InitCurEggConfigInfo(false);
             }
         }
     }

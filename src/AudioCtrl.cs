@@ -72,7 +72,7 @@ public class AudioCtrl : MonoBehaviour
         // index 2.
         mergeNum = mergeNum - 1;
         // Each effect plays on its own copy of effectsAS so that overlapping sounds don't cut each
-        // other off. The copied AudioSource is destroyed once the clip has finished.
+        // other off. The copy's GameObject is destroyed once the clip has finished.
         AudioSource tempAS = Instantiate(effectsAS, transform);
         if (mergeNum> mergeClipArray.Length - 1)
         {
@@ -80,7 +80,7 @@ public class AudioCtrl : MonoBehaviour
         }
         tempAS.clip = mergeClipArray[mergeNum];
         tempAS.Play();
-        Destroy(tempAS, tempAS.clip.length);
+        Destroy(tempAS.gameObject, tempAS.clip.length);
     }
 
     public void PlayBombAudio() {
@@ -90,7 +90,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource tempAS = Instantiate(effectsAS, transform);
         tempAS.clip = bomb;
         tempAS.Play();
-        Destroy(tempAS, tempAS.clip.length);
+        Destroy(tempAS.gameObject, tempAS.clip.length);
     }
 
     public void PlayCoinAudio() {
@@ -101,7 +101,7 @@ public class AudioCtrl : MonoBehaviour
         AudioSource tempAS = Instantiate(effectsAS, transform);
         tempAS.clip = coin;
         tempAS.Play();
-        Destroy(tempAS, tempAS.clip.length);
+        Destroy(tempAS.gameObject, tempAS.clip.length);
     }
 
     public void PlayFailAudio() {
@@ -116,7 +116,7 @@ public class AudioCtrl : MonoBehaviour
         // back to its earlier level.
         bgmAS.volume = 0;
         LeanTween.delayedCall(tempAS.clip.length, () => {
-            GameObject.Destroy(tempAS);
+            GameObject.Destroy(tempAS.gameObject);
             bgmAS.volume = 1;
         });
     }
@@ -131,7 +131,7 @@ public class AudioCtrl : MonoBehaviour
         tempAS.volume = v;
         tempAS.clip = pin;
         tempAS.Play();
-        Destroy(tempAS, tempAS.clip.length);
+        Destroy(tempAS.gameObject, tempAS.clip.length);
     }
 
     public void PlaySuccessAudio() {
@@ -144,7 +144,7 @@ public class AudioCtrl : MonoBehaviour
         tempAS.Play();
         bgmAS.volume = 0;
         LeanTween.delayedCall(tempAS.clip.length, () => {
-            GameObject.Destroy(tempAS);
+            GameObject.Destroy(tempAS.gameObject);
             bgmAS.volume = 1;
         }); 
     }
@@ -159,7 +159,8 @@ public class AudioCtrl : MonoBehaviour
         tempAS.Play();
         bgmAS.volume = 0;
         LeanTween.delayedCall(tempAS.clip.length, () => {
-            GameObject.Destroy(tempAS);
+            GameObject.Destroy(tempAS.gameObject);
+            bgmAS.volume = 1;
         });
     }
 }

@@ -564,7 +564,7 @@ public static class Constant
         // Floors rather than rounds. (3.459, 2) gives "3.45" and (-1.231, 2) gives "-1.24".
         int pow = (int)Math.Pow(10, digits);
         double v = Math.Floor(num * pow) / pow;
-        return String.Format("{0:F}", v);
+        return String.Format("{0:F" + digits + "}", v);
     }
 
     /// <summary>

@@ -49,6 +49,10 @@ public class DataManager
     /// </summary>
     public static void Clear()
     {
+        foreach (AssetBundle ab in imageAsset.Values)
+        {
+            ab.Unload(false);
+        }
         imageAsset.Clear();
         LevelJoList.Clear();
         CurrentLevelJoList.Clear();
@@ -155,7 +159,7 @@ public class DataManager
 
     /// <summary>
     /// Returns the third column of the row whose first cell equals code, or null when errorData is
-    /// not loaded.
+    /// not loaded or has no such row.
     /// </summary>
     public static string GetErrorData(string code)
     {
@@ -175,9 +179,8 @@ public class DataManager
                 break;
             }
         }
-        // An unmatched code leaves index at 0, so the header row's third cell comes back instead
-        // of a message.
-        return errorData[index][2];
+        // An unmatched code leaves index at 0, the header row, and gives null.
+        return index == 0 ? null : errorData[index][2];
     }
 
     #region 数据操作

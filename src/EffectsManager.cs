@@ -117,8 +117,8 @@ public class EffectsManager : MonoBehaviour
             Quaternion qua = Quaternion.Euler(0, 0, UnityEngine.Random.Range(-5, 6));
             GameObject etemp = ObjectPool.instance.GetObject(energyObj, sca, qua, transform);
 
-            // Pooled objects are reused, so each reuse adds another Rigidbody and GetComponent may
-            // return an older one.
+            // Energy.HideObj destroys the Rigidbody when the object goes back to the pool, so each
+            // use adds a fresh one.
             etemp.AddComponent<Rigidbody>();
             etemp.GetComponent<Rigidbody>().AddForce(etemp.transform.up * UnityEngine.Random.Range(100, 300));
         }

@@ -27,8 +27,8 @@ public class EggCollectUI : MonoBehaviour {
     public Sprite goldMultipleNormalImg;
     public Sprite goldMultipleTestImg;
     /// <summary>
-    /// Sent to the server as is_ad. It is reset on every enable, so it is true only after the gold
-    /// multiple path started a video during this opening.
+    /// Sent to the server as is_ad. It is reset on every enable, so it is true only after a video
+    /// was watched during this opening.
     /// </summary>
     bool isPlayVideo;
     UIParams _uiParams;
@@ -105,7 +105,7 @@ public class EggCollectUI : MonoBehaviour {
         jo.AddField ("ip", "192.168.1.1");
         jo.AddField ("pos", _uiParams.pos);
         jo.AddField ("egg_type", _uiParams.growState);
-        // This is false here unless the multiple path set it earlier in this same opening.
+        // This is false here unless a video was watched earlier in this same opening.
         jo.AddField ("is_ad", isPlayVideo);
 
         SentManager.GetInstance ().PostRequest ("game/egg/gainsell", jo, (JSONObject jsonObject) => {
@@ -168,9 +168,6 @@ public class EggCollectUI : MonoBehaviour {
             return;
         }
 
-        // Set before the video so the later gainsell request reports is_ad as true.
-        isPlayVideo = true;
-
         JSONObject joData = new JSONObject ();
         joData.AddField ("pos", _uiParams.pos);
         // No failure callback is passed here, unlike the other video calls.
@@ -178,6 +175,8 @@ public class EggCollectUI : MonoBehaviour {
     }
 
     private void MultipleGetSuccess () {
+        // Set once the video has been watched, so the gainsell request reports is_ad as true.
+        isPlayVideo = true;
         JSONObject jo = new JSONObject ();
         jo.AddField ("token", GameMain.GetInstance ().GetGameData ().playerInfo.token);
         jo.AddField ("uid", GameMain.GetInstance ().GetGameData ().playerInfo.uid);
@@ -228,7 +227,7 @@ public class EggCollectUI : MonoBehaviour {
     }
 
     void CleanRubbishSuccess () {
-
+        isPlayVideo = true;
         JSONObject jo = new JSONObject ();
         jo.AddField ("token", GameMain.GetInstance ().GetGameData ().playerInfo.token);
         jo.AddField ("uid", GameMain.GetInstance ().GetGameData ().playerInfo.uid);

@@ -36,7 +36,7 @@ public class FriendManager
         {
             friendDic[0].Clear();
         }
-        friendDic[0] = JsonUtility.FromJson<List<FriendInfo>>(json["proFriends"].ToString());
+        friendDic[0] = json["proFriends"].list.ConvertAll(f => JsonUtility.FromJson<FriendInfo>(f.ToString()));
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ public class FriendManager
         {
             friendDic[1].Clear();
         }
-        friendDic[1] = JsonUtility.FromJson<List<FriendInfo>>(json["perFriends"].ToString());
+        friendDic[1] = json["perFriends"].list.ConvertAll(f => JsonUtility.FromJson<FriendInfo>(f.ToString()));
     }
 
     /// <summary>
@@ -89,12 +89,12 @@ public class FriendManager
     public FriendInfo GetNextFriendInfo(string nickname)
     {
         FriendInfo info = null;
-        // Matches on the nickname itself and returns null when there is no match.
+        // The friend after the one with this nickname; null when there is no match or no next one.
         for (int i = 0; i < friendDic[0].Count; i++)
         {
             if (friendDic[0][i].nickname == nickname)
             {
-                info = friendDic[0][i];
+                info = i + 1 < friendDic[0].Count ? friendDic[0][i + 1] : null;
                 break;
             }
         }
@@ -127,6 +127,6 @@ public class FriendManager
     {
         // Replaces the list reference, so callers keep the old list if they hold an earlier
         // EggList.
-        eggList = JsonUtility.FromJson<List<GameData.EggItem>>(json["eggs"].ToString());
+        eggList = json["eggs"].list.ConvertAll(e => JsonUtility.FromJson<GameData.EggItem>(e.ToString()));
     }
 }

@@ -274,6 +274,7 @@ public class GameMain : MonoBehaviour
         data.AddField("uid", GetGameData().playerInfo.uid);
         data.AddField("ip", "192.168.1.1");
         SentManager.GetInstance().PostRequest("game/egg", data, success: LoadEggsDataSuccessCallBack, fail: (string error) => {
+            GameCtrl.GetInstance().OpenToastUI(error);
         });
     }
     /// <summary>

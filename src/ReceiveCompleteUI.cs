@@ -38,7 +38,6 @@ public class ReceiveCompleteUI : MonoBehaviour
         }
 
         DoClose();
-        GameCtrl.GetInstance().CloseReceiveCompleteUI();
     }
 
     // 价格
@@ -56,6 +55,7 @@ public class ReceiveCompleteUI : MonoBehaviour
 
     private void OnEnable()
     {
+        sureBtn.interactable = true;
         if (GameMain.GetInstance().isCompleteNoviceGuide)
         {
             // Once the guide is complete, the pop-up closes by itself after 2.5 s.
@@ -72,6 +72,9 @@ public class ReceiveCompleteUI : MonoBehaviour
     private void DoClose()
     {
         // The dialog shrinks first; the coin fly and the count effects run only after it closes.
+        // Once shrinking, neither the auto-close nor a second tap can start it again.
+        CancelInvoke();
+        sureBtn.interactable = false;
         LeanTween.scale(this.transform.Find("dlg").gameObject, Vector3.zero, 0.3f).setOnComplete(() =>
         {
             GameCtrl.GetInstance().CloseReceiveCompleteUI();

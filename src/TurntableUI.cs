@@ -88,6 +88,12 @@ public class TurntableUI : MonoBehaviour
      */
     private void OnClickLotteryBtn()
     {
+        if (this._isRunning)
+        {
+            return;
+        }
+
+        this._isRunning = true;
         // The spin starts without a server response, so res is null here.
         StartRun();
     }

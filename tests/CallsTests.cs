@@ -131,7 +131,7 @@ public class CallsTests
         using (var game = new TestGame())
         {
             Assert.Equal("网络异常，请稍后再试", DataManager.GetErrorData("20000"));
-            Assert.Equal("msg", DataManager.GetErrorData("99999"));
+            Assert.Null(DataManager.GetErrorData("99999"));
             DataManager.LoadString("id\tname\tres_name\tres_path\tsuction\r\n1\t第一关\tlevel12\tab/level12\t5\r\n", "levelData");
             DataManager.LoadAllLevelData();
             Assert.Equal(1, DataManager.GetLevelMax());
@@ -142,6 +142,7 @@ public class CallsTests
             Assert.True(DataManager.GetImageAsset("egggold", out AssetBundle found));
             Assert.Same(bundle, found);
             DataManager.Clear();
+            Assert.True(bundle == null);
             Assert.False(DataManager.GetImageAsset("egggold", out found));
             Assert.Null(DataManager.GetErrorData("20000"));
             Assert.Equal(0, DataManager.GetLevelMax());
@@ -160,6 +161,7 @@ public class CallsTests
         Assert.Equal(0.5f, Constant.HexToColor("0x00000080").a, 2);
         Assert.Equal(3.45.ToString("F"), Constant.ToFixedFloor(3.459f, 2));
         Assert.Equal((-1.24).ToString("F"), Constant.ToFixedFloor(-1.231f, 2));
+        Assert.Equal(1.234.ToString("F3"), Constant.ToFixedFloor(1.2345f, 3));
         Assert.Equal(DateTimeOffset.FromUnixTimeSeconds(1547454516).LocalDateTime.ToString("yyyy-MM-dd HH:mm:ss"), Constant.Unix2Str(1547454516, "yyyy-MM-dd HH:mm:ss"));
         Assert.Equal(new[] { true, true, true, false, false }, new[] { null, "", "NULL", " ", "a" }.Select(Constant.IsNullStr));
         Assert.Equal(new[] { false, true, false }, new[] { 0, 1, 2 }.Select(Constant.IntToBool));

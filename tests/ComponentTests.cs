@@ -30,6 +30,11 @@ public class ComponentTests
             game.Run(1.1f);
             Assert.Equal(1, audio.bgmAS.volume);
             Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), s => s.name == "effectsAS(Clone)");
+            Assert.Null(GameObject.Find("AudioCtrl/effectsAS(Clone)"));
+            audio.PlayTargetBallAudio();
+            Assert.Equal(0, audio.bgmAS.volume);
+            game.Run(1.1f);
+            Assert.Equal(1, audio.bgmAS.volume);
 
             audio.bomb = null;
             audio.PlayBombAudio();

@@ -69,7 +69,9 @@ public class EggLoopTests
             Assert.Equal(3, PlayerPrefs.GetInt("manual_add_energy_value"));
             Assert.True(game.Active("AccelerateTipsUI/tipObj"));
             game.Click("AccelerateTipsUI/sureBtn");
+            game.Config.config[1].rewards = 9;
             Tap(game, 5);
+            Assert.Contains("\"red_packet\":\"5\"", game.Log);
             Assert.Contains("MoveToAccelerateSunBtn", game.Log);
             Assert.Contains("PostRequest, url: game/egg/accelerate", game.Log);
             Assert.Contains("\"accelerate_times\":60", game.Log);

@@ -28,6 +28,8 @@ public class FriendTests
             Assert.Contains("PostRequest, url: game/egg/friends", game.Log);
             var items = Items(game);
             Assert.Equal(new[] { "小红", "小明", "小刚" }, items.Select(i => i.nameText.text));
+            Assert.Equal("小明", FriendManager.GetInstance().GetNextFriendInfo("小红").nickname);
+            Assert.Null(FriendManager.GetInstance().GetNextFriendInfo("小刚"));
             Assert.Equal(8, items[0].headIcon.sprite.texture.width);
             Assert.Equal("1:00:00", items[0].countDownText.text);
             game.Run(1);

@@ -19,11 +19,17 @@ public class PanelTests
             game.Run(0.2f);
             Assert.Equal("5", game.Text("TurntableUI/surplusCountText"));
             game.Click("TurntableUI/startTurnBackBtn");
-            game.Run(4);
+            game.Run(1);
+            game.Click("TurntableUI/startTurnBackBtn");
+            game.Run(3);
             Assert.False(game.Active("TurntableUI/chooseImg"));
-            Assert.NotEqual(0, game.Find("TurntableUI/turntableitem").transform.localRotation.eulerAngles.z);
+            Transform wheel = game.Find("TurntableUI/turntableitem").transform;
+            Assert.NotEqual(0, wheel.localRotation.eulerAngles.z);
             game.Run(1.5f);
             Assert.True(game.Active("TurntableUI/chooseImg"));
+            float stop = wheel.localRotation.eulerAngles.z;
+            game.Run(1.5f);
+            Assert.Equal(stop, wheel.localRotation.eulerAngles.z);
             game.Click("TurntableUI/btnBack");
             Assert.False(game.Active("TurntableUI"));
         }

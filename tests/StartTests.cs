@@ -42,7 +42,9 @@ public class StartTests
             Assert.Same(game.Main.RedPacketSureGuideBtn, guide.target1.gameObject);
             game.Click("ReceiveCompleteUI/dlg/sureBtn");
             Assert.False(game.Active("GuideMask"));
+            Assert.True(game.Active("ReceiveCompleteUI"));
             game.Run(3);
+            Assert.False(game.Active("ReceiveCompleteUI"));
             Assert.True(game.Main.isCompleteNoviceGuide);
             Assert.Contains("PostRequest, url: game/egg/tutorial/finish", game.Log);
             Assert.Equal(100, game.Config.total_packet);
@@ -64,6 +66,10 @@ public class StartTests
             Assert.False(game.Active("GuideMask"));
             Assert.Contains("PostRequest, url: game/egg,", game.Log);
             Assert.Equal("100", game.Main.redPacketText.text);
+            game.Answer(500, "");
+            game.Main.SentEggInfo();
+            game.Run(0.2f);
+            Assert.Equal("HTTP/1.1 500 Internal Server Error", Object.FindObjectsOfType<ToastUI>().Single().msgText.text);
         }
     }
 

@@ -101,7 +101,12 @@ namespace UnityEngine
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-        public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
+        public static T FromJson<T>(string json)
+        {
+            // As in Unity, the top level must be an object: a list is refused.
+            if (json.TrimStart().StartsWith("[")) throw new ArgumentException("JSON must represent an object type.");
+            return JsonSerializer.Deserialize<T>(json, options);
+        }
     }
 
     public class Camera : Behaviour
@@ -187,7 +192,10 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
-    public class AssetBundle : Object { }
+    public class AssetBundle : Object
+    {
+        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
+    }
 
     public static class RectTransformUtility
     {
