@@ -339,6 +339,11 @@ public class MainUI : MonoBehaviour
                 AccelerateManager.GetInstance().SentMsg(accelerateTime);
                 AccelerateManager.GetInstance().InitCurEggConfigInfo(false);
             }
+            else
+            {
+                // The pop-up already reported this stage; the full bar moves on to the next one.
+                AccelerateManager.GetInstance().InitCurEggConfigInfo(false);
+            }
         }
     }
 

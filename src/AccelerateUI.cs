@@ -130,6 +130,8 @@ public class AccelerateUI : MonoBehaviour {
     }
 
     public void Init (GameData.GameConfig m_params) {
+        // The visit answer comes after OnEnable, so the buttons follow the guide state here too.
+        ShowAccGuideBtn (GameMain.GetInstance ().isCompleteNoviceGuide);
         // Remaining daily uses: for example, 5 allowed minus 3 used gives 2. Only exactly 0 greys
         // the button.
         int times = (int) (m_params.egg_mature_day_times - m_params.egg_mature_used_times);
@@ -139,12 +141,15 @@ public class AccelerateUI : MonoBehaviour {
             ShowBtnWhite (accelerateVideoBtn);
         }
         accelerateVideoTimeText.text = string.Format ("{0}次", times);
-        // The countdown restarts only when is_layed changes. A first delay of 0 makes the first
-        // tick run immediately.
+        // The countdown restarts only when is_layed changes. The time shows at once and the first
+        // tick comes a second later, so the count reaches 0 no sooner than the server's does.
         if (islayed != m_params.is_layed) {
             islayed = m_params.is_layed;
-            InvokeRepeating ("StartRefreshLayTime", 0, 1);
-            AccelerateManager.GetInstance ().InitCurEggConfigInfo (false);
+            matureTimeText.text = Constant.FormatTime (m_params.egg_now_grow_time);
+            GameMain.GetInstance ().RefreshLayProgress ();
+            InvokeRepeating ("StartRefreshLayTime", 1, 1);
+            // At login the taps saved before the app closed are restored.
+            AccelerateManager.GetInstance ().InitCurEggConfigInfo (GameMain.GetInstance ().isLogin);
         }
     }
 }

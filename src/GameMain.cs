@@ -216,7 +216,9 @@ public class GameMain : MonoBehaviour
         data.AddField("version_init", 0);
         data.AddField("version_name", "1.0");
         // Everything else in the startup chain runs from the visit response.
-        SentManager.GetInstance().PostRequest("user/visit", data,success:OnCallBackVisitSuccess);
+        SentManager.GetInstance().PostRequest("user/visit", data,success:OnCallBackVisitSuccess, fail: (string error) => {
+            GameCtrl.GetInstance().OpenToastUI(error);
+        });
       
       
         

@@ -78,6 +78,33 @@ public class EggLoopTests
             Assert.Equal(0, manager.manual_add_energy_value);
             Assert.InRange(game.Config.egg_now_grow_time, 530, 540);
             Assert.Equal(1, game.Config.egg_accelerate_used_times);
+            // The taps so far and the video button outlast a restart while the chicken lays.
+            Tap(game, 2);
+            game.Load();
+            Assert.Equal(2f / 8, game.Find("MainUI").GetComponent<MainUI>().manualaccelerateslider.size);
+            Assert.True(game.Active("GameMenu/accelerateLayEgg/accelerateVideoBtn"));
+            Assert.False(game.Active("GameMenu/accelerateLayEgg/accelerateVideoGuideBtn"));
+        }
+    }
+
+    [Fact]
+    public void CountdownOnTheServersOwnTimeEndsInItsLaying()
+    {
+        using (var game = new TestGame(2))
+        {
+            game.FinishGuide();
+            game.Run(0.2f);
+            for (int pos = 0; pos < 6; pos++) Post("game/egg/gainsell", pos);
+            game.Run(0.2f);
+            game.Main.SentEggInfo();
+            // Frames in real time from here, so the countdown and the server's clock run alike.
+            for (int i = 0; i < 70; i++)
+            {
+                game.Run(0.05f);
+                System.Threading.Thread.Sleep(50);
+            }
+            Assert.True(game.Config.is_layed);
+            Assert.True(game.Active("GameMenu/eggArray/egg0"));
         }
     }
 
@@ -111,6 +138,14 @@ public class EggLoopTests
             Tap(game, 1);
             Assert.Contains("showInsterAd(preen_page_jzad_2)", game.Log);
             Assert.False(game.Active("AccelerateTipsUI"));
+
+            // After a laying-progress stage the full bar still moves on to the server's next stage.
+            manager.manual_random_value = 4;
+            stage.acc_tips_state = 2;
+            Tap(game, 1);
+            game.Click("AccelerateTipsUI/sureGetBtn");
+            Tap(game, 4);
+            Assert.Same(game.Config.config[game.Config.egg_accelerate_used_times], manager.CurEggConfigInfo);
         }
     }
 

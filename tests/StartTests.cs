@@ -81,6 +81,7 @@ public class StartTests
             System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + TestGame.FreePort() + "/");
             game.Load();
             Assert.Contains("SendPost fail, URL: http://127.0.0.1:", game.Log);
+            Assert.StartsWith("Cannot connect", Object.FindObjectsOfType<ToastUI>().Single().msgText.text);
             Assert.Null(game.Main.GetGameData().playerInfo);
         }
     }
