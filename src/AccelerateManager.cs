@@ -69,7 +69,7 @@ public class AccelerateManager
         data.AddField("ip", "192.168.1.1");
         data.AddField("accelerate_times", accelerateTime);
         data.AddField("red_packet", GetInstance().CurEggConfigInfo.rewards.ToString());//发放红包数额
-        RequestUtils.Request("game/egg/accelerate", data,
+        RequestUtils.Request(Constant.ACCELERATE_EGG, data,
         (JSONObject res) =>
         {
             GameMain.GetInstance().RefreshAllUI(res, 0f);

@@ -114,7 +114,7 @@ public class AccelerateUI : MonoBehaviour {
         JSONObject jo = new JSONObject ();
         jo.AddField ("token", gameData.playerInfo.token);
         jo.AddField ("uid", gameData.playerInfo.uid);
-        SentManager.GetInstance ().PostRequest ("game/egg/mature", jo, (JSONObject jsonObject) => {
+        SentManager.GetInstance ().PostRequest (Constant.ACCELERATE_MATURE, jo, (JSONObject jsonObject) => {
             Debug.Log ("--------------------广告加速  立即成熟-----  jo " + jsonObject);
             RipeNowSuccess (jsonObject);
         }, (string error) => {

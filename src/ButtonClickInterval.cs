@@ -34,7 +34,7 @@ public class ButtonClickInterval : MonoBehaviour
             // During the wait, the flag is set and the event is sent only while the flag is false.
             if (!GameMain.GetInstance().notiveIsPlay) {
                 GameMain.GetInstance().notiveIsPlay = true;
-                EventBus.GetInstance().Emit("--notice-is-play--", false);
+                EventBus.GetInstance().Emit(EventDef.NOTICE_IS_PLAY, false);
             } 
             intervalTiem += Time.deltaTime;
             if (intervalTiem > intervalV)

@@ -100,7 +100,7 @@ public class Egg : MonoBehaviour
         jo.AddField("ip", "192.168.1.1");
         jo.AddField("pos", fItem.pos);
         jo.AddField("egg_type", (int)growState);
-        SentManager.GetInstance().PostRequest("game/egg/gain/info", jo, (obj) =>
+        SentManager.GetInstance().PostRequest(Constant.EGG_GAIN_INFO, jo, (obj) =>
         {
             {
                 if (obj["code"].ToInt() == 0)
@@ -204,7 +204,7 @@ public class Egg : MonoBehaviour
             }
             if(gs == Enum.GrowState.REDPACKET && GameMain.GetInstance().isApprove)
             {
-                imageEgg.sprite = eggSpriteArray[0];
+                imageEgg.sprite = eggSpriteArray[(int)Enum.GrowState.NORMALEGG];
             }
             else
             {

@@ -56,7 +56,7 @@ public class EggCollectUI : MonoBehaviour {
         _uiParams = param;
         _multiple = multiple;
 
-        if (_uiParams.growState == 1) //金蛋
+        if (_uiParams.growState == (int)Enum.GrowState.GOLDEGG) //金蛋
         {
             goldEggPanel.SetActive (true);
             normalEggPanel.SetActive (false);
@@ -84,7 +84,7 @@ public class EggCollectUI : MonoBehaviour {
             if (!GameMain.GetInstance ().isCompleteNoviceGuide) {
                 goldRedpacketpriceText.text = " " + (GameMain.GetInstance ().GetGameData ().playerInfo.tutorial_packet / 10);
             }
-        } else if (_uiParams.growState == 0) { //普蛋
+        } else if (_uiParams.growState == (int)Enum.GrowState.NORMALEGG) { //普蛋
             normalEggPanel.SetActive (true);
             goldEggPanel.SetActive (false);
             rubbishPanel.SetActive (false);
@@ -108,7 +108,7 @@ public class EggCollectUI : MonoBehaviour {
         // This is false here unless a video was watched earlier in this same opening.
         jo.AddField ("is_ad", isPlayVideo);
 
-        SentManager.GetInstance ().PostRequest ("game/egg/gainsell", jo, (JSONObject jsonObject) => {
+        SentManager.GetInstance ().PostRequest (Constant.EGG_GAINSELL, jo, (JSONObject jsonObject) => {
             {
                 // Only code 0 closes the dialog and hands the result to the close handler. Other
                 // codes leave the dialog open, and errors are only logged.
@@ -135,7 +135,7 @@ public class EggCollectUI : MonoBehaviour {
         jo.AddField ("pos", _uiParams.pos);
         jo.AddField ("egg_type", _uiParams.growState);
         jo.AddField ("is_ad", isPlayVideo);
-        SentManager.GetInstance ().PostRequest ("game/egg/gainsell", jo, (JSONObject jsonObject) => {
+        SentManager.GetInstance ().PostRequest (Constant.EGG_GAINSELL, jo, (JSONObject jsonObject) => {
             {
                 if (jsonObject != null && jsonObject["code"].ToInt () == 0) {
                     Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
@@ -184,7 +184,7 @@ public class EggCollectUI : MonoBehaviour {
         jo.AddField ("pos", _uiParams.pos);
         jo.AddField ("egg_type", _uiParams.growState);
         jo.AddField ("is_ad", isPlayVideo);
-        SentManager.GetInstance ().PostRequest ("game/egg/gainsell", jo, (JSONObject jsonObject) => {
+        SentManager.GetInstance ().PostRequest (Constant.EGG_GAINSELL, jo, (JSONObject jsonObject) => {
             {
                 if (jsonObject["code"].ToInt () == 0) {
                     Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
@@ -235,7 +235,7 @@ public class EggCollectUI : MonoBehaviour {
         jo.AddField ("pos", _uiParams.pos);
         jo.AddField ("egg_type", _uiParams.growState);
         jo.AddField ("is_ad", isPlayVideo);
-        SentManager.GetInstance ().PostRequest ("game/egg/gainsell", jo, (JSONObject jsonObject) => {
+        SentManager.GetInstance ().PostRequest (Constant.EGG_GAINSELL, jo, (JSONObject jsonObject) => {
             {
                 if (jsonObject != null && jsonObject["code"].ToInt () == 0) {
                     Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);

@@ -27,9 +27,6 @@ public class EventDef
 
     public static readonly string REFRESH_TURNTABLE_DATA = "--refresh-turntable-data--";
     public static readonly string LOAD_TURNTABLE_DATA_SUCCESS = "--load-turntable-data-success--";
-    /// <summary>
-    /// These are const, so their values are compiled into callers, unlike the static readonly ones.
-    /// </summary>
     public const string H5_CALLBACK_REFRESHALLUI = "--h5-callback-refreshallui--";
     public static readonly string NATIVE_TASK_SUCCESS = "--native-task-success--";
     public static readonly string NATIVE_TASK_FAIL = "--native-task-fail--";

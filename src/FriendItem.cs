@@ -23,7 +23,7 @@ public class FriendItem : MonoBehaviour
     {
         JSONObject jsonObject = new JSONObject();
         jsonObject.AddField("nickname", info.nickname);
-        RequestUtils.Request("game/egg/stealegg/info", jsonObject, JumpStealEggUI,
+        RequestUtils.Request(Constant.STEAL_INFO, jsonObject, JumpStealEggUI,
             (int errorCode, string err) =>
         {
             Debug.Log("偷蛋失败：" + err);

@@ -18,7 +18,7 @@ public class FriendUI : MonoBehaviour
         addPerFriendBtn.onClick.AddListener(OnClickAddPerFriendBtn);
         withdrawBtn.onClick.AddListener(OnClickWithDrawBtn);
         // Redraws the total_packet value whenever the money-count event fires.
-        EventBus.GetInstance().AddListener("--refresh-money-count--", RefreshRedpacketText);
+        EventBus.GetInstance().AddListener(EventDef.REFRESH_MONEY_COUNT, RefreshRedpacketText);
     }
 
     void RefreshRedpacketText(object obj)
@@ -53,12 +53,12 @@ public class FriendUI : MonoBehaviour
     void AddProPlayVideoSuccess()
     {
         // The add request is only sent once the video has succeeded.
-        RequestUtils.Request("game/egg/addprofriend");
+        RequestUtils.Request(Constant.ADD_PRO_FRIEND);
     }
 
     void OnClickAddPerFriendBtn()
     {
-        RequestUtils.Request("game/egg/addperfriend");
+        RequestUtils.Request(Constant.ADD_PER_FRIEND);
     }
 
     void OnClickCloseBtn()

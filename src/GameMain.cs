@@ -109,8 +109,8 @@ public class GameMain : MonoBehaviour
         EventBus.GetInstance().AddListener(EventDef.REFRESH_ALL_UI, (object p) => {
             GetInstance().RefreshAllUI();
         });
-        EventBus.GetInstance().AddListener("--refresh-lay-egg-state--", RefreshLayEggState);
-        EventBus.GetInstance().AddListener("--notice-is-play--", RefreshNoticePlay);
+        EventBus.GetInstance().AddListener(EventDef.REFRESH_LAY_EGG_STATE, RefreshLayEggState);
+        EventBus.GetInstance().AddListener(EventDef.NOTICE_IS_PLAY, RefreshNoticePlay);
         DataManager.GetInstance();
         DataManager.GetErrorData("20000");
     }
@@ -216,7 +216,7 @@ public class GameMain : MonoBehaviour
         data.AddField("version_init", 0);
         data.AddField("version_name", "1.0");
         // Everything else in the startup chain runs from the visit response.
-        SentManager.GetInstance().PostRequest("user/visit", data,success:OnCallBackVisitSuccess, fail: (string error) => {
+        SentManager.GetInstance().PostRequest(Constant.VISIT, data,success:OnCallBackVisitSuccess, fail: (string error) => {
             GameCtrl.GetInstance().OpenToastUI(error);
         });
       
@@ -275,7 +275,7 @@ public class GameMain : MonoBehaviour
         data.AddField("token", GetGameData().playerInfo.token);
         data.AddField("uid", GetGameData().playerInfo.uid);
         data.AddField("ip", "192.168.1.1");
-        SentManager.GetInstance().PostRequest("game/egg", data, success: LoadEggsDataSuccessCallBack, fail: (string error) => {
+        SentManager.GetInstance().PostRequest(Constant.CHICKEN, data, success: LoadEggsDataSuccessCallBack, fail: (string error) => {
             GameCtrl.GetInstance().OpenToastUI(error);
         });
     }
@@ -354,8 +354,8 @@ public class GameMain : MonoBehaviour
         {
             AccelerateManager.GetInstance().InitCurEggConfigInfo(isLogin);
         }
-        EventBus.GetInstance().Emit("--refresh-lay-egg-state--");
-        EventBus.GetInstance().Emit("--refresh-money-count--");
+        EventBus.GetInstance().Emit(EventDef.REFRESH_LAY_EGG_STATE);
+        EventBus.GetInstance().Emit(EventDef.REFRESH_MONEY_COUNT);
         LoadClientConfig();
         RefreshNoticePlay(false);
         SetWindFallTimeInterval();
@@ -453,7 +453,7 @@ public class GameMain : MonoBehaviour
         bool flag = true;
         for (int i = 0; i < gameData.gameConfig.eggs.Count; i++)
         {
-            if (gameData.gameConfig.eggs[i].egg_type != 4)
+            if (gameData.gameConfig.eggs[i].egg_type != (int)Enum.GrowState.SPACE)
             {
                 flag = false;
                 break;
@@ -675,7 +675,7 @@ public class GameMain : MonoBehaviour
         List<GameData.EggItem> eggs = new List<GameData.EggItem>();
         for (int i = 0; i < gameData.gameConfig.eggs.Count; i++)
         {
-            if (gameData.gameConfig.eggs[i].egg_type == 0||gameData.gameConfig.eggs[i].egg_type == 1)
+            if (gameData.gameConfig.eggs[i].egg_type == (int)Enum.GrowState.NORMALEGG||gameData.gameConfig.eggs[i].egg_type == (int)Enum.GrowState.GOLDEGG)
             {
                 eggs.Add( gameData.gameConfig.eggs[i]);
             }
@@ -723,7 +723,7 @@ public class GameMain : MonoBehaviour
         // The red packet is only scheduled for players past the tutorial and with isApprove off.
         if (isCompleteNoviceGuide && !isApprove)
         {
-            windFallTimeInterval = 30;
+            windFallTimeInterval = Constant.WindFallTimeInterval;
             // Cancelled first so only one pending packet timer exists; each refresh restarts the
             // 30 s.
             if (IsInvoking("ShowRedPacket"))

@@ -139,13 +139,13 @@ public class MainUI : MonoBehaviour
             .AddListener(() => { this.OnClickTurntableBtn(); });
 
         // Listens for a string-named event; the name must match the emitter exactly.
-        EventBus.GetInstance().AddListener("--refresh-lay-egg-state--", this.RefreshLayEggState);
+        EventBus.GetInstance().AddListener(EventDef.REFRESH_LAY_EGG_STATE, this.RefreshLayEggState);
         HorseRaceLamp.GetInstance().HideHaloImg();
     }
 
     private void OnDestroy()
     {
-        EventBus.GetInstance().RemoveListener("--refresh-lay-egg-state--", this.RefreshLayEggState);
+        EventBus.GetInstance().RemoveListener(EventDef.REFRESH_LAY_EGG_STATE, this.RefreshLayEggState);
     }
 
     public void RefreshRedpacketText(object obj)
@@ -170,7 +170,7 @@ public class MainUI : MonoBehaviour
         {
             // The bar fills in 8 taps. For example, 4 stored taps give a size of 0.5.
             manualaccelerateslider.size = AccelerateManager.GetInstance().manual_add_energy_value * 1f /
-                                          8f;
+                                          Constant.AccelerateEnergyTotalCount;
         }
 
         // 长时间未能点击加速按钮滑块出现消失
@@ -253,7 +253,7 @@ public class MainUI : MonoBehaviour
         JSONObject obj = new JSONObject();
         obj.AddField("token", GameMain.GetInstance().GetGameData().playerInfo.token);
         obj.AddField("uid", GameMain.GetInstance().GetGameData().playerInfo.uid);
-        SentManager.GetInstance().PostRequest("game/egg/friends", obj, (res) =>
+        SentManager.GetInstance().PostRequest(Constant.FRIENDS, obj, (res) =>
         {
             FriendManager.GetInstance().AddProFriend(res);
             GameCtrl.GetInstance().OpenFriendUI();
@@ -296,7 +296,7 @@ public class MainUI : MonoBehaviour
         PlayerPrefs.SetInt("manual_add_energy_value", AccelerateManager.GetInstance().manual_add_energy_value);
 
         manualaccelerateslider.size = (float)AccelerateManager.GetInstance().manual_add_energy_value /
-                                      8f;
+                                      Constant.AccelerateEnergyTotalCount;
 
         // 判断手动加速按钮点击是否到随机上限
         if (AccelerateManager.GetInstance().manual_add_energy_value ==

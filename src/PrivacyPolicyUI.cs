@@ -12,7 +12,7 @@ public class PrivacyPolicyUI : MonoBehaviour
         closeBtns.onClick.AddListener(() => { GameCtrl.GetInstance().ClosePrivacyPolicyUI(); });
         // The {gamename} placeholder in the bundled text is replaced with the game's name before
         // display.
-        this.infoText.text = Resources.Load<TextAsset>("Data/privacyPolicy").text.Replace("{gamename}", "一起来养鸡");
+        this.infoText.text = Resources.Load<TextAsset>("Data/privacyPolicy").text.Replace("{gamename}", Constant.GAME_NAME);
     }
 
     private void OnDisable()

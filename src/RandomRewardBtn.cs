@@ -31,7 +31,7 @@ public class RandomRewardBtn : MonoBehaviour
         });
 
 
-        RequestUtils.Request("game/egg/randomreward", null, OnCallBackRandomRewardSuccess);
+        RequestUtils.Request(Constant.RANDOM_REWARD, null, OnCallBackRandomRewardSuccess);
 
     }
 

@@ -41,13 +41,13 @@ public class RequestUtils
         data.AddField("type", type);
         data.AddField("pos", pos);
         // Fire-and-forget: both callbacks are null, so the result is ignored.
-        RequestUtils.Request("condition/update", data,cbSuccess:null,null);
+        RequestUtils.Request(Constant.CONDITION_UPDATE, data,cbSuccess:null,null);
     }
     public static void GetRewardType(string pos,Action<JSONObject> cbSuccess)
     {
         JSONObject data = new JSONObject();
         data.AddField("pos", pos);
-        Request("reward/ad", data, cbSuccess, (int errorCode, string err) =>
+        Request(Constant.REWARD_AD_CONFIG, data, cbSuccess, (int errorCode, string err) =>
         {
             // A failure only shows a toast; cbSuccess is not called.
             GameCtrl.GetInstance().OpenToastUI($"请求奖励配置失败: {err}");

@@ -57,7 +57,7 @@ public class SentManager : MonoBehaviour {
     if (data != null) {
       jsonObject.AddField("params_data", data);
     }
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("postMessage", jsonObject.ToString());
   }
   
@@ -70,9 +70,9 @@ public class SentManager : MonoBehaviour {
         Debug.Log("视频广告已看完");
         
         JSONObject jsObj = new JSONObject();
-        jsObj.AddField("type", "ad");
+        jsObj.AddField("type", Constant.ConditionType.ad);
         jsObj.AddField("pos", data.HasField("pos") ? data["pos"].str : "pos_unknown");
-        PostRequest("condition/update", jsObj);
+        PostRequest(Constant.CONDITION_UPDATE, jsObj);
         cbComplete?.Invoke();
       } else {
         //广告没看完
@@ -109,7 +109,7 @@ public class SentManager : MonoBehaviour {
     jsonObject.AddField("action_name", "requestInstallPersmission");
     jsonObject.AddField("handler", _strNativeTaskSuccessHandlerKey);
     jsonObject.AddField("params_data", data);
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("postMessage", jsonObject.ToString());
   }
 
@@ -148,103 +148,103 @@ public class SentManager : MonoBehaviour {
     jsonObj.AddField("action", action);
     jsonObj.AddField("pos", pos);
     jsonObj.AddField("handler", _strNativeTaskSuccessHandlerKey);
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("taskJump", jsonObj.ToString());
   }
 
     /// Android界面-克隆体仙玩入口
   public void ShowMgxq() {
-    EventBus.GetInstance().AddListener("--h5-callback-refreshallui--", delegate (object obj) {
+    EventBus.GetInstance().AddListener(EventDef.H5_CALLBACK_REFRESHALLUI, delegate (object obj) {
     });
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("showRewardTaskList");
   }
   
   /// Android界面-共布导入口
   public void ShowCBD() {
-    EventBus.GetInstance().AddListener("--h5-callback-refreshallui--", delegate (object obj) {
+    EventBus.GetInstance().AddListener(EventDef.H5_CALLBACK_REFRESHALLUI, delegate (object obj) {
     });
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("showCbdTaskList");
   }
   
   /// Android界面-仙玩入口
   public void ShowXianWan() {
-    EventBus.GetInstance().AddListener("--h5-callback-refreshallui--", delegate (object obj) {
+    EventBus.GetInstance().AddListener(EventDef.H5_CALLBACK_REFRESHALLUI, delegate (object obj) {
     });
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("showXianWan");
   }
   
   /// Android吐司
   public void ShowToastMsg(string data) {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("showToastMsg", data);
   }
   
   /// 获取UID
   public string GetUID() {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     return jc.CallStatic<string>("getUID");
   }
   
   /// 获取远程配置
   public JSONObject GetConfig() {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     return new JSONObject(jc.CallStatic<string>("getConfig"));
   }
 
   /// 获取userInfo
   public JSONObject GetUserInfo() {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     return new JSONObject(jc.CallStatic<string>("getUserInfo"));
   }
 
   public void SetVibrator(long time) {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("setVibrator", time);
   }
   
   /// 获取 userToken
   public string GetUserToken() {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     return jc.CallStatic<string>("getUserToken");
   }
   
   /// 是否拥有广告权限
   public Boolean IsAdPermission() {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
 
     return jc.CallStatic<Boolean>("isAdPermission");
   }
   
   public Boolean IsActiveAppAdPermission() {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
 
     return jc.CallStatic<Boolean>("isActiveAppAdPermission");
   }
   
   public void RequestActivePersmission(string pos) {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
 
     jc.CallStatic("requestActivePersmission", pos);
   }
 
   /// 判断当前游戏是否登录
   public bool IsLogin() {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     return jc.CallStatic<Boolean>("isLogin");
   }
 
   /// 设置最大关卡数
   public void SetMaxLevel(int level) {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("setMaxLevel", level);
   }
   
   /// 退出应用
   public void AppExit() {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("appExit");
   }
   
@@ -261,7 +261,7 @@ public class SentManager : MonoBehaviour {
   ///插屏广告
   public void ShowInsterAd(string pos = "") {
     Debug.Log("----------------ShowInsterAd--pos " + pos);
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("showInsterAd", pos);
   }
   
@@ -275,35 +275,35 @@ public class SentManager : MonoBehaviour {
   
   ///显示banner广告
   public void ShowBannerAd(string data = "") {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("showBannerAd", data);
   }
 
   ///隐藏banner广告
   public void HideBannerAd(string data = "") {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("hideBannerAd", data);
   }
 
   //显示开屏广告
   public void ShowSplashAd(string data = "") {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("showSplashAd", data);
   }
 
   //隐藏开屏广告
   public void HideSplash() {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("hideSplash");
   }
 
   public void ReportAppLog(string eventName, string data = null) {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("reportAppLog", eventName, data);
   }
   
   public string IsRedConfig(string data) {
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     return jc.CallStatic<string>("isRedConfig", data);
   }
    
@@ -372,7 +372,7 @@ public class SentManager : MonoBehaviour {
       jsonObject.AddField("params_data", data);
     }
 
-    AndroidJavaClass jc = new AndroidJavaClass("com.meltadex.game.XXXX.UnityBridge");
+    AndroidJavaClass jc = new AndroidJavaClass(Constant.ANDROIDCLASS);
     jc.CallStatic("postMessage", jsonObject.ToString());
   }
 

@@ -26,7 +26,7 @@ public class TurntableRecordUI : MonoBehaviour
 
         // 获取幸运转盘记录
         RequestUtils.Request(
-            "game/turntable/history",
+            Constant.TURNTABLE_HISTORY,
             null,
             (res) => { RenderTurntableRecordItems(res); },
             (errCode, err) => { }

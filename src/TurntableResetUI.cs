@@ -94,7 +94,7 @@ public class TurntableResetUI : MonoBehaviour
         // On success a toast is shown, listeners are told to reload wheel data, and the dialog
         // closes. An error leaves the dialog open.
         RequestUtils.Request(
-            "game/turntable/reset",
+            Constant.TURNTABLE_RESET,
             null,
             (res) =>
             {

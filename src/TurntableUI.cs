@@ -29,7 +29,7 @@ public class TurntableUI : MonoBehaviour
     {
         // A failed request clears _isRunning so the wheel can be spun again.
         RequestUtils.Request(
-            "game/turntable/lottery/info",
+            Constant.TURNTABLE_RUN,
             null,
             (res) => { StartRun(res); },
             (errCode, err) => { _isRunning = false; }
