@@ -46,9 +46,9 @@ public class AccelerateManager
         else
         {
             manual_add_energy_value = 0;//已经进行加速了多少值
-            PlayerPrefs.SetInt("manual_add_energy_value", (int)manual_add_energy_value);
+            PlayerPrefs.SetInt("manual_add_energy_value", manual_add_energy_value);
             manual_add_energy_interval_now_time = curEggConfigInfo.cool_time;//当前能量足够加速需要的时间
-            PlayerPrefs.SetInt("manual_add_energy_interval_now_time", (int)manual_add_energy_interval_now_time);
+            PlayerPrefs.SetInt("manual_add_energy_interval_now_time", manual_add_energy_interval_now_time);
             manual_random_value = UnityEngine.Random.Range(2, 8);
             PlayerPrefs.SetInt("manual_random_value", manual_random_value);
         }

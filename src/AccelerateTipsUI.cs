@@ -39,9 +39,9 @@ public class AccelerateTipsUI : MonoBehaviour
                 });
                 break;
             case Enum.ManualAccelerateTipsType.LayingProgress:
-                var energy = Mathf.RoundToInt((float)GameMain.GetInstance().GetGameData().gameConfig.egg_grow_time / AccelerateManager.GetInstance().manual_add_energy_total_value) * 2;
+                var energy = Mathf.RoundToInt(GameMain.GetInstance().GetGameData().gameConfig.egg_grow_time / AccelerateManager.GetInstance().manual_add_energy_total_value) * 2;
                 GameMain.GetInstance().GetGameData().gameConfig.egg_now_grow_time -= energy;
-                if (long.Parse(GameMain.GetInstance().GetGameData().gameConfig.egg_now_grow_time.ToString()) > 0)
+                if (GameMain.GetInstance().GetGameData().gameConfig.egg_now_grow_time > 0)
                 {
                     GameMain.GetInstance().RefreshLayProgress();
                 }

@@ -134,7 +134,7 @@ public class AccelerateUI : MonoBehaviour {
         ShowAccGuideBtn (GameMain.GetInstance ().isCompleteNoviceGuide);
         // Remaining daily uses: for example, 5 allowed minus 3 used gives 2. Only exactly 0 greys
         // the button.
-        int times = (int) (m_params.egg_mature_day_times - m_params.egg_mature_used_times);
+        int times = m_params.egg_mature_day_times - m_params.egg_mature_used_times;
         if (times == 0) {
             ShowBtnGrey (accelerateVideoBtn);
         } else {

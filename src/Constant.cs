@@ -242,7 +242,7 @@ public static class Constant
         {
             a = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
         }
-        return new Color((float)r / 255f, (float)g / 255f, (float)b / 255f, (float)a / 255f);
+        return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
     }
     /// <summary>
     /// 时间戳的配置
@@ -428,12 +428,11 @@ public static class Constant
     /// </summary>
     public static bool IsNumber(string message)
     {
-        System.Int32 result = -1;
         try
         {
             // Must fit an int. "1.5" and values outside int range return false. A null string
             // converts to 0 and returns true.
-            result = Convert.ToInt32(message);
+            Convert.ToInt32(message);
             return true;
         }
         catch
@@ -504,7 +503,7 @@ public static class Constant
     /// </summary>
     public static LTDescr FadeOut(GameObject obj, float time, Action callBack = null)
     {
-        CanvasGroup cGroup = obj.GetComponent<CanvasGroup>(); ;
+        CanvasGroup cGroup = obj.GetComponent<CanvasGroup>();
         if (cGroup == null)
         {
             // A CanvasGroup is added if missing, so the fade always has an alpha to drive.
@@ -577,7 +576,7 @@ public static class Constant
     {
         // The result is in local time. fmt uses DateTime.ToString format strings.
         DateTime dt = TimeZoneInfo.ConvertTime(new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc), TimeZoneInfo.Local);
-        return dt.AddSeconds(unixTimestamp).ToString(fmt); ;
+        return dt.AddSeconds(unixTimestamp).ToString(fmt);
     }
     /// <summary>
     /// 二进制指数函数
@@ -609,7 +608,7 @@ public static class Constant
     public static string Unix2Str(long unixTimestamp, string fmt)
     {
         DateTime dt = TimeZoneInfo.ConvertTime(new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc), TimeZoneInfo.Local);
-        return dt.AddSeconds(unixTimestamp).ToString(fmt); ;
+        return dt.AddSeconds(unixTimestamp).ToString(fmt);
     }
     /// <summary>
     /// 按照概率返回索引

@@ -9,22 +9,22 @@ using UnityEngine.UI;
 public class DataManager
 {
 
-    public static System.Collections.Generic.List<JSONObject> LevelJoList
+    public static List<JSONObject> LevelJoList
     {
         get { return levelJoList; }
         set { levelJoList = value; }
     }
 
-    public static System.Collections.Generic.List<JSONObject> CurrentLevelJoList
+    public static List<JSONObject> CurrentLevelJoList
     {
         get { return currentLevelJoList; }
         set { currentLevelJoList = value; }
     }
 
     private static DataManager instance = null;
-    private static List<JSONObject> levelJoList = new System.Collections.Generic.List<JSONObject>();
+    private static List<JSONObject> levelJoList = new List<JSONObject>();
     private static List<JSONObject> currentLevelJoList = new List<JSONObject>();
-    private static List<JSONObject> mapJoList = new System.Collections.Generic.List<JSONObject>();
+    private static List<JSONObject> mapJoList = new List<JSONObject>();
     public string[] levelNameData; 
 
     private static Dictionary<string, AssetBundle> imageAsset = new Dictionary<string, AssetBundle>();
@@ -172,8 +172,7 @@ public class DataManager
         {
             if (i > 0 && errorData[i].Count != errorData[0].Count) break;
 
-            string Nth = errorData[i][0];
-            if (code == Nth)
+            if (code == errorData[i][0])
             {
                 index = i;
                 break;

@@ -102,25 +102,23 @@ public class Egg : MonoBehaviour
         jo.AddField("egg_type", (int)growState);
         SentManager.GetInstance().PostRequest(Constant.EGG_GAIN_INFO, jo, (obj) =>
         {
+            if (obj["code"].ToInt() == 0)
             {
-                if (obj["code"].ToInt() == 0)
+                // Only gold eggs pass the server's ad_rate to the panel.
+                if (growState == Enum.GrowState.GOLDEGG)
                 {
-                    // Only gold eggs pass the server's ad_rate to the panel.
-                    if (growState == Enum.GrowState.GOLDEGG)
-                    {
-                        UIParams param = SetEggCollectParam(obj);
-                        GameCtrl.GetInstance().OpenEggCollectUI(param, obj["data"]["ad_rate"].ToFloat());
-                    }
-                    else if (growState == Enum.GrowState.NORMALEGG)
-                    {
-                        UIParams param = SetEggCollectParam(obj);
-                        GameCtrl.GetInstance().OpenEggCollectUI(param);
-                    }
+                    UIParams param = SetEggCollectParam(obj);
+                    GameCtrl.GetInstance().OpenEggCollectUI(param, obj["data"]["ad_rate"].ToFloat());
                 }
-                else
+                else if (growState == Enum.GrowState.NORMALEGG)
                 {
-                    GameMain.GetInstance().RefreshAllUI(null, 0);
+                    UIParams param = SetEggCollectParam(obj);
+                    GameCtrl.GetInstance().OpenEggCollectUI(param);
                 }
+            }
+            else
+            {
+                GameMain.GetInstance().RefreshAllUI(null, 0);
             }
         }, (error) =>
         {

@@ -109,20 +109,16 @@ public class EggCollectUI : MonoBehaviour {
         jo.AddField ("is_ad", isPlayVideo);
 
         SentManager.GetInstance ().PostRequest (Constant.EGG_GAINSELL, jo, (JSONObject jsonObject) => {
-            {
-                // Only code 0 closes the dialog and hands the result to the close handler. Other
-                // codes leave the dialog open, and errors are only logged.
-                if (jsonObject["code"].ToInt () == 0) {
-                    Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
+            // Only code 0 closes the dialog and hands the result to the close handler. Other
+            // codes leave the dialog open, and errors are only logged.
+            if (jsonObject["code"].ToInt () == 0) {
+                Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
 
-                    _uiParams._closeHandler (AppleCollectUICloseType.sellSuccess, jsonObject);
-                    GameCtrl.GetInstance ().CloseEggCollectUI ();
-                }
+                _uiParams._closeHandler (AppleCollectUICloseType.sellSuccess, jsonObject);
+                GameCtrl.GetInstance ().CloseEggCollectUI ();
             }
         }, (string error) => {
-            {
-                Debug.Log ("当前鸡蛋未卖出 " + error);
-            }
+            Debug.Log ("当前鸡蛋未卖出 " + error);
         });
     }
 
@@ -136,18 +132,14 @@ public class EggCollectUI : MonoBehaviour {
         jo.AddField ("egg_type", _uiParams.growState);
         jo.AddField ("is_ad", isPlayVideo);
         SentManager.GetInstance ().PostRequest (Constant.EGG_GAINSELL, jo, (JSONObject jsonObject) => {
-            {
-                if (jsonObject != null && jsonObject["code"].ToInt () == 0) {
-                    Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
+            if (jsonObject != null && jsonObject["code"].ToInt () == 0) {
+                Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
 
-                    _uiParams._closeHandler (AppleCollectUICloseType.sellSuccess, jsonObject);
-                    GameCtrl.GetInstance ().CloseEggCollectUI ();
-                }
+                _uiParams._closeHandler (AppleCollectUICloseType.sellSuccess, jsonObject);
+                GameCtrl.GetInstance ().CloseEggCollectUI ();
             }
         }, (string error) => {
-            {
-                Debug.Log ("当前鸡蛋未卖出 " + error);
-            }
+            Debug.Log ("当前鸡蛋未卖出 " + error);
         });
     }
 
@@ -185,18 +177,14 @@ public class EggCollectUI : MonoBehaviour {
         jo.AddField ("egg_type", _uiParams.growState);
         jo.AddField ("is_ad", isPlayVideo);
         SentManager.GetInstance ().PostRequest (Constant.EGG_GAINSELL, jo, (JSONObject jsonObject) => {
-            {
-                if (jsonObject["code"].ToInt () == 0) {
-                    Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
+            if (jsonObject["code"].ToInt () == 0) {
+                Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
 
-                    _uiParams._closeHandler (AppleCollectUICloseType.sellSuccess, jsonObject);
-                    GameCtrl.GetInstance ().CloseEggCollectUI ();
-                }
+                _uiParams._closeHandler (AppleCollectUICloseType.sellSuccess, jsonObject);
+                GameCtrl.GetInstance ().CloseEggCollectUI ();
             }
         }, (string error) => {
-            {
-                Debug.Log ("当前鸡蛋未卖出 " + error);
-            }
+            Debug.Log ("当前鸡蛋未卖出 " + error);
         });
     }
 
@@ -216,11 +204,8 @@ public class EggCollectUI : MonoBehaviour {
         // After the video, rubbish is cleared through the same gainsell endpoint, using the
         // rubbish growState.
         SentManager.GetInstance ().ADVideo (jsonObject, () => {
-            {
-                Debug.Log ("---------- OnClickedWeedingADVideo");
-                CleanRubbishSuccess ();
-
-            }
+            Debug.Log ("---------- OnClickedWeedingADVideo");
+            CleanRubbishSuccess ();
         }, (string err) => {
             GameCtrl.GetInstance ().OpenToastUI ("清除失败：" + err);
         });
@@ -236,18 +221,14 @@ public class EggCollectUI : MonoBehaviour {
         jo.AddField ("egg_type", _uiParams.growState);
         jo.AddField ("is_ad", isPlayVideo);
         SentManager.GetInstance ().PostRequest (Constant.EGG_GAINSELL, jo, (JSONObject jsonObject) => {
-            {
-                if (jsonObject != null && jsonObject["code"].ToInt () == 0) {
-                    Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
+            if (jsonObject != null && jsonObject["code"].ToInt () == 0) {
+                Debug.Log ("---------------------egg_GAINSELL- jo " + jsonObject);
 
-                    _uiParams._closeHandler (AppleCollectUICloseType.sellSuccess, jsonObject);
-                    GameCtrl.GetInstance ().CloseEggCollectUI ();
-                }
+                _uiParams._closeHandler (AppleCollectUICloseType.sellSuccess, jsonObject);
+                GameCtrl.GetInstance ().CloseEggCollectUI ();
             }
         }, (string error) => {
-            {
-                Debug.Log ("清理垃圾未完成 " + error);
-            }
+            Debug.Log ("清理垃圾未完成 " + error);
         });
     }
 }

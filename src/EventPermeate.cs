@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// Forwards pointer down, up and click to target1 when it lies under the pointer, so a covering
 /// element can still let clicks through to it.
 /// </summary>
-public class EventPermeate : MonoBehaviour, IPointerClickHandler, IEventSystemHandler, IPointerDownHandler,
+public class EventPermeate : MonoBehaviour, IPointerClickHandler, IPointerDownHandler,
     IPointerUpHandler
 {
     /// <summary>
@@ -42,7 +42,6 @@ public class EventPermeate : MonoBehaviour, IPointerClickHandler, IEventSystemHa
         // event to this object.
         var resultList = new List<RaycastResult>();
         EventSystem.current.RaycastAll(data, resultList);
-        var current = data.pointerCurrentRaycast.gameObject;
         for (var i = 0; i < resultList.Count; i++)
         {
             // Only target1 is matched; target2 never receives anything. At most one execution

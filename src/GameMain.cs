@@ -89,7 +89,6 @@ public class GameMain : MonoBehaviour
 
         // 审核状态控制
         isApprove = true;
-        UnityEngine.Transform eggArr = mainCanvas.transform.Find("GameMenu/eggArray");
 		isLogin = true;
         // GameCtrl must be initialised here, before the GameCtrl.GetInstance calls below use its
         // mainUI and stealUI.
@@ -257,9 +256,7 @@ public class GameMain : MonoBehaviour
         }
         else
         {
-            {
-		HelpUI.GetInstance().CheckHelp(HelpUI.HelpState.HelpStep1);
-            }
+            HelpUI.GetInstance().CheckHelp(HelpUI.HelpState.HelpStep1);
             accelerateLayEggObj.SetActive(true);
             eggArrObj.SetActive(false);
             TextAsset ta = Resources.Load<TextAsset>("Data/eggData");
@@ -474,13 +471,13 @@ public class GameMain : MonoBehaviour
     }
 
     // 红包 跳动动画
-    public void PlayCoinNumTextJumpAnimation(int addNum, System.Action onComplete = null)
+    public void PlayCoinNumTextJumpAnimation(int addNum, Action onComplete = null)
     {
         // redPacketText must hold a plain integer for int.Parse.
         NumTextJumpAnimation(redPacketText, int.Parse(redPacketText.text), addNum, onComplete);
     }
 
-    public void NumTextJumpAnimation(Text tempText, decimal lastNum, decimal addNum, System.Action onComplete = null)
+    public void NumTextJumpAnimation(Text tempText, decimal lastNum, decimal addNum, Action onComplete = null)
     {
         decimal sumNum = addNum + lastNum;
         // Bounce count follows the amount but is capped at 10, e.g. +25 gives 10 hops of 0.1 s
@@ -491,11 +488,10 @@ public class GameMain : MonoBehaviour
             count = 10;
         }
         float animaTime = 1f;
-        string unitStr = "";
         LeanTween.cancel(tempText.gameObject);
         LeanTween.value(tempText.gameObject, (float f) =>
         {
-            tempText.text = ((int)f).ToString() + unitStr;
+            tempText.text = ((int)f).ToString();
         }, (float)lastNum, (float)sumNum, animaTime).setOnComplete(() =>
         {
             if (onComplete != null)
@@ -571,22 +567,22 @@ public class GameMain : MonoBehaviour
         float[] lineArr = null;
         switch (grid)
         {
-            case (2):
+            case 2:
                 lineArr = line1;
                 break;
-            case (3):
+            case 3:
                 lineArr = line2;
                 break;
-            case (4):
+            case 4:
                 lineArr = line3;
                 break;
-            case (5):
+            case 5:
                 lineArr = line4;
                 break;
-            case (6):
+            case 6:
                 lineArr = line5;
                 break;
-            case (7):
+            case 7:
                 lineArr = line6;
                 break;
         }

@@ -325,7 +325,7 @@ public class MainUI : MonoBehaviour
             {
                 // 飞行能量   
                 accelerateTime =
-                    Mathf.RoundToInt((float)gameData.gameConfig.egg_grow_time /
+                    Mathf.RoundToInt(gameData.gameConfig.egg_grow_time /
                                      AccelerateManager.GetInstance().manual_add_energy_total_value);
                 gameData.gameConfig.egg_now_grow_time -= accelerateTime;
                 GameCtrl.GetInstance().accelerateUI.RefreshGrowTime();

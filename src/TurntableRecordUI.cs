@@ -107,7 +107,7 @@ public class TurntableRecordUI : MonoBehaviour
     private void InitRecordItems(JSONObject listData)
     {
         // 初始化记录条目
-        for (int i = (int)listData.Count - 1; i >= 0; i--)
+        for (int i = listData.Count - 1; i >= 0; i--)
         {
             // Row i shows record i, so the number of rows must equal the number of records.
             var itemData = listData[i];
