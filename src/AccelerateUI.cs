@@ -129,12 +129,12 @@ public class AccelerateUI : MonoBehaviour {
         });
     }
 
-    public void Init (GameData.GameConfig m_params) {
+    public void Init (GameData.GameConfig gameConfig) {
         // The visit answer comes after OnEnable, so the buttons follow the guide state here too.
         ShowAccGuideBtn (GameMain.GetInstance ().isCompleteNoviceGuide);
         // Remaining daily uses: for example, 5 allowed minus 3 used gives 2. Only exactly 0 greys
         // the button.
-        int times = m_params.egg_mature_day_times - m_params.egg_mature_used_times;
+        int times = gameConfig.egg_mature_day_times - gameConfig.egg_mature_used_times;
         if (times == 0) {
             ShowBtnGrey (accelerateVideoBtn);
         } else {
@@ -143,9 +143,9 @@ public class AccelerateUI : MonoBehaviour {
         accelerateVideoTimeText.text = string.Format ("{0}次", times);
         // The countdown restarts only when is_layed changes. The time shows at once and the first
         // tick comes a second later, so the count reaches 0 no sooner than the server's does.
-        if (islayed != m_params.is_layed) {
-            islayed = m_params.is_layed;
-            matureTimeText.text = Constant.FormatTime (m_params.egg_now_grow_time);
+        if (islayed != gameConfig.is_layed) {
+            islayed = gameConfig.is_layed;
+            matureTimeText.text = Constant.FormatTime (gameConfig.egg_now_grow_time);
             GameMain.GetInstance ().RefreshLayProgress ();
             InvokeRepeating ("StartRefreshLayTime", 1, 1);
             // At login the taps saved before the app closed are restored.

@@ -10,7 +10,7 @@ public class ButtonClickInterval : MonoBehaviour
     public float intervalV = 1f;
     Button btn;
     bool isClick;
-    float intervalTiem;
+    float intervalTime;
 
     void OnEnable()
     {
@@ -23,7 +23,7 @@ public class ButtonClickInterval : MonoBehaviour
         GetBtn().onClick.RemoveListener(OnClickBtn);
         // Resetting on disable means a button hidden partway through its wait is clickable again
         // when it is shown.
-        intervalTiem = 0;
+        intervalTime = 0;
         isClick = false;
         GetBtn().interactable = true;
     }
@@ -36,10 +36,10 @@ public class ButtonClickInterval : MonoBehaviour
                 GameMain.GetInstance().notiveIsPlay = true;
                 EventBus.GetInstance().Emit(EventDef.NOTICE_IS_PLAY, false);
             } 
-            intervalTiem += Time.deltaTime;
-            if (intervalTiem > intervalV)
+            intervalTime += Time.deltaTime;
+            if (intervalTime > intervalV)
             {
-                intervalTiem = 0;
+                intervalTime = 0;
                 isClick = false;
                 btn.interactable = true;
             }
@@ -57,6 +57,6 @@ public class ButtonClickInterval : MonoBehaviour
     {
         GetBtn().interactable = false;
         isClick = true;
-        intervalTiem = 0;
+        intervalTime = 0;
     }
 }

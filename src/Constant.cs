@@ -519,8 +519,8 @@ public static class Constant
          });
     }
 
-    readonly static float  shakingV = 0.2f;
-    readonly static float shakingAge = 5f;
+    readonly static float  shakingTime = 0.2f;
+    readonly static float shakingAngle = 5f;
     /// <summary>
     /// 开始晃动效果
     /// </summary>
@@ -532,9 +532,9 @@ public static class Constant
 
             // The sway goes to -5 degrees in 0.1s, to +5 in 0.2s, to -5 in 0.2s, and back to 0 in
             // 0.1s, 0.6s in all.
-            obj.gameObject.LeanRotateZ(-shakingAge, 0.1f).setOnComplete(() => {
-                obj.gameObject.LeanRotateZ(shakingAge, shakingV).setOnComplete(() => {
-                    obj.gameObject.LeanRotateZ(-shakingAge, shakingV).setOnComplete(() => {
+            obj.gameObject.LeanRotateZ(-shakingAngle, 0.1f).setOnComplete(() => {
+                obj.gameObject.LeanRotateZ(shakingAngle, shakingTime).setOnComplete(() => {
+                    obj.gameObject.LeanRotateZ(-shakingAngle, shakingTime).setOnComplete(() => {
                         obj.gameObject.LeanRotateZ(0, 0.1f);
                     });
                 });

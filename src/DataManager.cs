@@ -111,17 +111,17 @@ public class DataManager
         }
 
         List<List<string>> newList = new List<List<string>>();
-        string[] array = str.Split(new char[] { '\n' });
-        for (int i = 0; i < array.Length; i++)
+        string[] lines = str.Split(new char[] { '\n' });
+        for (int i = 0; i < lines.Length; i++)
         {
             // Each non-empty line loses its last character, on the assumption of "\r\n" endings; a
             // final line without a newline loses a real character, e.g. "a\tb" becomes "a\t".
-            if (array[i].Length > 0)
-                array[i] = array[i].Substring(0, array[i].Length - 1);
-            string[] array2 = array[i].Split(new char[] { '\t' });
-            List<string> list2 = new List<string>();
-            for (int j = 0; j < array2.Length; j++) list2.Add(array2[j]);
-            newList.Add(list2);
+            if (lines[i].Length > 0)
+                lines[i] = lines[i].Substring(0, lines[i].Length - 1);
+            string[] cells = lines[i].Split(new char[] { '\t' });
+            List<string> row = new List<string>();
+            for (int j = 0; j < cells.Length; j++) row.Add(cells[j]);
+            newList.Add(row);
         }
 
         all.Add(fileName, newList);

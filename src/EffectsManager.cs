@@ -40,11 +40,11 @@ public class EffectsManager : MonoBehaviour
     /// <summary>
     /// 播放蛋或金币飞走的特效
     /// </summary>
-    /// <param name="v1"></param>
-    public void PlayFlyEggOrCoin(Vector3 v1, bool isCoin = false, Action OnComplete = null)
+    /// <param name="startPosition"></param>
+    public void PlayFlyEggOrCoin(Vector3 startPosition, bool isCoin = false, Action OnComplete = null)
     {
         var temp = Instantiate(imgIcon, GameMain.GetInstance().gameMenu.transform);
-        temp.transform.position = v1;
+        temp.transform.position = startPosition;
         Constant.FadeOut(temp, 1, null).setEaseInOutSine();
         // The fade and move both last one second, so the icon disappears as it arrives; it is
         // destroyed only after OnComplete runs.
@@ -83,12 +83,12 @@ public class EffectsManager : MonoBehaviour
     /// <summary>
     /// 播放果实飞向能量的特效
     /// </summary>
-    /// <param name="v1"></param>
-    public void MoveToAccelerateSlider(Vector3 sca, Vector3 v1, Action OnComplete)
+    /// <param name="startPosition"></param>
+    public void MoveToAccelerateSlider(Vector3 sca, Vector3 startPosition, Action OnComplete)
     {
         Debug.Log("---------------MoveToAccelerateSunBtn  ");
         var temp = Instantiate(energyPrf, GameMain.GetInstance().gameMenu.transform);
-        temp.transform.position = v1;
+        temp.transform.position = startPosition;
         temp.transform.localScale = sca;
         LeanTween.move(temp, GameMain.GetInstance().energyTrans.transform.position, 1f).setOnComplete(() =>
         {

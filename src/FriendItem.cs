@@ -47,7 +47,7 @@ public class FriendItem : MonoBehaviour
         GameMain.GetInstance().RefreshEggs(FriendManager.GetInstance().EggList);
     }
 
-    public void InitfFriendItem(FriendInfo friendInfo)
+    public void InitFriendItem(FriendInfo friendInfo)
     {
         info = friendInfo;
         SentManager.GetInstance().LoadImageByURL(friendInfo.avatar, (Sprite s) =>

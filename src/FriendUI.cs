@@ -76,7 +76,7 @@ public class FriendUI : MonoBehaviour
         }
         foreach (var v in FriendManager.GetInstance().FriendDic[0])
         {
-            Instantiate(friendItem, content).InitfFriendItem(v);
+            Instantiate(friendItem, content).InitFriendItem(v);
         }
     }
 

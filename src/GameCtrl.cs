@@ -510,10 +510,10 @@ public class GameCtrl : MonoBehaviour
     /// <summary>
     /// 红包弹窗
     /// </summary>
-    public void OpenRedPacketUI(UIParams cyp = null, Enum.GrowState growState = Enum.GrowState.SPACE)
+    public void OpenRedPacketUI(UIParams uiParams = null, Enum.GrowState growState = Enum.GrowState.SPACE)
     {
         redPacketUI.SetActive(true);
-        redPacketUI.GetComponent<RedPacketUI>().InitData(cyp);
+        redPacketUI.GetComponent<RedPacketUI>().InitData(uiParams);
     }
 
     //商城界面中红包
@@ -691,24 +691,24 @@ public class GameCtrl : MonoBehaviour
         taskSpecialUI.SetActive(false);
     }
 
-    GameObject laseToastUI; 
+    GameObject lastToastUI; 
     /// <summary>
     /// Keeps at most one toast alive: the previous one is destroyed at once before the new one is
     /// created, so quick repeated messages replace each other instead of stacking.
     /// </summary>
     public void OpenToastUI(string msg, string title = "")
     {
-        if(laseToastUI != null)
+        if(lastToastUI != null)
         {
             // DestroyImmediate takes the old toast out of the hierarchy this frame, before the new
             // instance is parented to the same canvas.
-            GameObject.DestroyImmediate(laseToastUI);
+            GameObject.DestroyImmediate(lastToastUI);
         }
-        laseToastUI = GameObject.Instantiate(toastUIPrf, GameMain.GetInstance().mainCanvas.transform);
-        laseToastUI.GetComponent<ToastUI>().Init(msg, title);
+        lastToastUI = GameObject.Instantiate(toastUIPrf, GameMain.GetInstance().mainCanvas.transform);
+        lastToastUI.GetComponent<ToastUI>().Init(msg, title);
     }
     /// <summary>
-    /// Destroys only the object passed in and leaves laseToastUI unchanged; after that the field
+    /// Destroys only the object passed in and leaves lastToastUI unchanged; after that the field
     /// points to a destroyed object, which Unity's != null check treats as null.
     /// </summary>
     public void CloseToastUI(GameObject obj)
@@ -717,9 +717,9 @@ public class GameCtrl : MonoBehaviour
     }
 
 
-    public void OpenReceiveCompleteUI(string jo)
+    public void OpenReceiveCompleteUI(string receiveNum)
     {
-        receiveCompleteUI.GetComponent<ReceiveCompleteUI>().Init(jo);
+        receiveCompleteUI.GetComponent<ReceiveCompleteUI>().Init(receiveNum);
         receiveCompleteUI.SetActive(true);
     }
     public void CloseReceiveCompleteUI()

@@ -447,16 +447,16 @@ public class GameMain : MonoBehaviour
     /// </summary>
     private bool isAllSpace()
     {
-        bool flag = true;
+        bool allSpace = true;
         for (int i = 0; i < gameData.gameConfig.eggs.Count; i++)
         {
             if (gameData.gameConfig.eggs[i].egg_type != (int)Enum.GrowState.SPACE)
             {
-                flag = false;
+                allSpace = false;
                 break;
             }
         }
-        return flag;
+        return allSpace;
     }
 
 

@@ -29,7 +29,7 @@ public class Guide : MonoBehaviour
         target1.rectTransform.GetWorldCorners(corners);
         // The first hole's size is a quarter of the target's diagonal in canvas space, while the
         // second one uses half.
-        diameter = Vector2.Distance(WordToCanvasPos(canvas, corners[0]), WordToCanvasPos(canvas, corners[2]))/4;
+        diameter = Vector2.Distance(WorldToCanvasPos(canvas, corners[0]), WorldToCanvasPos(canvas, corners[2]))/4;
         // Unity orders world corners bottom-left, top-left, top-right, bottom-right, so these give
         // the target's centre.
         float x1 = corners[0].x + (corners[3].x - corners[0].x) / 2;
@@ -49,7 +49,7 @@ public class Guide : MonoBehaviour
             // current keeps the largest distance from the centre to a canvas corner, and it is
             // never reset between calls.
             current = Mathf.Max(Vector3.Distance(
-                        WordToCanvasPos(canvas, corners[i]),
+                        WorldToCanvasPos(canvas, corners[i]),
                         center
                   ), current
             );
@@ -60,7 +60,7 @@ public class Guide : MonoBehaviour
         {
             target2 = t2;
             target2.rectTransform.GetWorldCorners(corners);
-            diameter = Vector2.Distance(WordToCanvasPos(canvas, corners[0]), WordToCanvasPos(canvas, corners[2]))/2;
+            diameter = Vector2.Distance(WorldToCanvasPos(canvas, corners[0]), WorldToCanvasPos(canvas, corners[2]))/2;
             x1 = corners[0].x + (corners[3].x - corners[0].x) / 2;
             y1 = corners[0].y + (corners[1].y - corners[0].y) / 2;
             center = new Vector3(x1, y1, 0);
@@ -76,7 +76,7 @@ public class Guide : MonoBehaviour
             for (int i = 0; i < corners.Length; i++)
             {
                 current = Mathf.Max(Vector3.Distance(
-                            WordToCanvasPos(canvas, corners[i]),
+                            WorldToCanvasPos(canvas, corners[i]),
                             center
                       ), current
                 );
@@ -100,7 +100,7 @@ public class Guide : MonoBehaviour
     /// The canvas's own Camera component is passed; without one, the conversion treats the point as
     /// overlay screen space.
     /// </summary>
-    Vector2 WordToCanvasPos(Canvas canvas,Vector3 world) {
+    Vector2 WorldToCanvasPos(Canvas canvas,Vector3 world) {
         Vector2 tempVect = Vector2.zero;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(
                    canvas.transform as RectTransform, world, canvas.GetComponent<Camera>(),

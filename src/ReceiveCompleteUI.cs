@@ -47,10 +47,10 @@ public class ReceiveCompleteUI : MonoBehaviour
     /// The value must be an integer string, because DoClose parses it with int.Parse for the coin
     /// effects.
     /// </summary>
-    public void Init(string jo)
+    public void Init(string receiveNum)
     {
-        price = jo;
-        textReceiveNum.text = "x " + jo;
+        price = receiveNum;
+        textReceiveNum.text = "x " + receiveNum;
     }
 
     private void OnEnable()

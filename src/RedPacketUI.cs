@@ -19,11 +19,11 @@ public class RedPacketUI : MonoBehaviour
     }
 
     /// <summary>
-    /// cyp carries the egg's pos, growState and _closeHandler; null for the random reward button.
+    /// uiParams carries the egg's pos, growState and _closeHandler; null for the random reward button.
     /// </summary>
-    public void InitData(UIParams cyp)
+    public void InitData(UIParams uiParams)
     {
-        _uiParams = cyp;
+        _uiParams = uiParams;
     }
 
     /// <summary>

@@ -8,10 +8,10 @@ public class RequestUtils
     private RequestUtils()
     { }
 
-    public static void Request(string uri, JSONObject d=null, Action<JSONObject> cbSuccess = null, Action<int, string> cbFail = null)
+    public static void Request(string uri, JSONObject data=null, Action<JSONObject> cbSuccess = null, Action<int, string> cbFail = null)
     {
     
-		SentManager.GetInstance().PostRequest(uri,d,success:(JSONObject res) =>
+		SentManager.GetInstance().PostRequest(uri,data,success:(JSONObject res) =>
 		{
 			// An empty or null response is reported like a transport failure, with code -1.
 			if (res == null || res.IsNull)

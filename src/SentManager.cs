@@ -23,14 +23,14 @@ public class SentManager : MonoBehaviour {
   }
 
   /// unity接收Android消息统一入口
-  public void OnMessageReceive(params object[] ags) {
-    JSONObject jsAgs = new JSONObject((string)ags[0]);
-    string handlerKey = jsAgs["handler"].str;
+  public void OnMessageReceive(params object[] args) {
+    JSONObject jsArgs = new JSONObject((string)args[0]);
+    string handlerKey = jsArgs["handler"].str;
     if (_eventDictionary.TryGetValue(handlerKey, out Handler messageHandler)) {
-      if (!jsAgs.HasField("error")) { 
-        messageHandler.Invoke(jsAgs["data"]);
+      if (!jsArgs.HasField("error")) { 
+        messageHandler.Invoke(jsArgs["data"]);
       } else  {
-        messageHandler.ErrorInvoke(jsAgs["error"].str);
+        messageHandler.ErrorInvoke(jsArgs["error"].str);
       }
       if (messageHandler.autoRemove) {
         _eventDictionary.Remove(handlerKey);
@@ -63,8 +63,8 @@ public class SentManager : MonoBehaviour {
   
   public void ADVideo(JSONObject data, Action cbComplete = null, Action<string> cbFail = null) {
 
-    void cbSuccess(JSONObject res1) {
-      if(res1["is_complete"].b) {
+    void cbSuccess(JSONObject result) {
+      if(result["is_complete"].b) {
         //广告看完
         GameMain.GetInstance().SetWindFallTimeInterval();
         Debug.Log("视频广告已看完");
@@ -87,8 +87,8 @@ public class SentManager : MonoBehaviour {
   }
   
   public void ShowFullVideoAd(JSONObject data, Action cbComplete = null, Action<string> cbFail = null) {
-    CallAndroidNativeAsyncFunc("showFullVideoAd", (res1) => {
-      if(res1["is_complete"].b) {
+    CallAndroidNativeAsyncFunc("showFullVideoAd", (result) => {
+      if(result["is_complete"].b) {
         //广告看完
         Debug.Log("全屏视频广告已看完(不是激励视频)");
         cbComplete?.Invoke();
